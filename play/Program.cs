@@ -64,7 +64,7 @@ public static class Program
 			text.AppendLine("label " + label.Key + ": " + label.Value.Replace("\n", " / "));
 		foreach (Camera camera in Engine.Objects.Select(g => g.GetComponent<Camera>()).Where(c => c != null && c.enabled && c.cullingMask != 0))
 		{
-			text.AppendLine("camera " + camera.rect);
+			text.AppendLine("camera " + camera.rect + " at " + camera.transform.position);
 			Vector3 eye = camera.transform.position;
 			foreach (GameObject go in Engine.Objects.Where(g => g.activeInHierarchy && (camera.cullingMask & 1 << g.layer) != 0))
 			{
