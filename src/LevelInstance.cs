@@ -85,7 +85,7 @@ public abstract class LevelInstance : MonoBehaviour {
 			note.Unregister();
 			note = null;
 		}
-		// Returns the layer to the level, which adds it back to the free pool.
-		Level.UnregisterLevel (Layer);
+		// Returns the layer index (the physics layer less 1) to the level's free pool.
+		Level.UnregisterLevel (Layer - 1);
 	}
 }
