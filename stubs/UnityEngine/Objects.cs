@@ -78,7 +78,7 @@ namespace UnityEngine
 
 		public bool activeInHierarchy
 		{
-			get { return active && (transform.parentTransform == null || transform.parentTransform.gameObject.activeInHierarchy); }
+			get { return active && ((object)transform.parentTransform == null || transform.parentTransform.gameObject.activeInHierarchy); }
 		}
 
 		public T GetComponent<T>() where T : Component
@@ -179,13 +179,13 @@ namespace UnityEngine
 
 		internal Vector3 lossyScale
 		{
-			get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
+			get { return (object)parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); }
 		}
 
 		public Vector3 position
 		{
-			get { return parentTransform == null ? localPosition : parentTransform.position + Vector3.Scale(parentTransform.lossyScale, localPosition); }
-			set { localPosition = parentTransform == null ? value : Vector3.Unscale(value - parentTransform.position, parentTransform.lossyScale); }
+			get { return (object)parentTransform == null ? localPosition : parentTransform.position + Vector3.Scale(parentTransform.lossyScale, localPosition); }
+			set { localPosition = (object)parentTransform == null ? value : Vector3.Unscale(value - parentTransform.position, parentTransform.lossyScale); }
 		}
 
 		// Setting the parent keeps the world position.
@@ -202,7 +202,7 @@ namespace UnityEngine
 
 		internal void SetParent(Transform value)
 		{
-			if (parentTransform != null)
+			if ((object)parentTransform != null)
 				parentTransform.children.Remove(this);
 			parentTransform = value;
 			if (value != null)
