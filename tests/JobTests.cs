@@ -39,7 +39,7 @@ public class JobTests
 	[Fact]
 	public void MainStartsAtDifficultyOneMovesUpOnAWinAndEndsWhenAllScreensAreLost()
 	{
-		Run.Main(2);
+		Run.MainScene(2);
 		Game game = Run.Find<Game>();
 		Assert.Equal(new[] { "0s/0s", "0/0", "Recover: 0%" }, Run.Labels());
 		Assert.Equal(1, game.Level.Level.Difficulty);
@@ -55,7 +55,7 @@ public class JobTests
 	[Fact]
 	public void SplitHalvesTheScreenAndTheHalvesPlayUpAndDown()
 	{
-		Run.Main(0);
+		Run.MainScene(0);
 		Run.Frames(1);
 		Run.Frames(10, "Split");
 		Game[] games = Run.All<Game>().ToArray();
@@ -72,7 +72,7 @@ public class JobTests
 	[Fact]
 	public void RecoverSplitsALiveGameIntoADeadScreenOnceALevelWasWon()
 	{
-		Run.Main(3);
+		Run.MainScene(3);
 		Girl girl = Run.Find<Girl>();
 		Run.Frames(120, Run.Answer(girl, true));
 		Run.Frames(3, "Split");
@@ -89,7 +89,7 @@ public class JobTests
 	[Fact]
 	public void TheFightsSplitBonusMergesADeadLastChildBack()
 	{
-		Run.Main(2);
+		Run.MainScene(2);
 		Run.Frames(1, "Split");
 		Game parent = Run.All<Game>()[0];
 		Run.All<Game>()[1].Lost();
@@ -101,7 +101,7 @@ public class JobTests
 	[Fact]
 	public void RunnerJumpsGlidesAndDiesOnAnObstacle()
 	{
-		Run.Main(0);
+		Run.MainScene(0);
 		Run.Frames(10, "Up");
 		Character character = Run.Find<Character>();
 		Assert.Equal("Run", Run.Animation(character));
@@ -115,7 +115,7 @@ public class JobTests
 	[Fact]
 	public void ShooterShotsDestroyShipsAndClearingThemWins()
 	{
-		GameManager manager = Run.Main(1, 2);
+		GameManager manager = Run.MainScene(1, 2);
 		Game game = Run.Find<Game>();
 		Run.Frames(100, "Up");
 		Assert.Empty(Run.All<Ship>());
@@ -128,7 +128,7 @@ public class JobTests
 	[Fact]
 	public void AShipReachingTheTurretLosesTheScreen()
 	{
-		Run.Main(1, 2);
+		Run.MainScene(1, 2);
 		Run.Frames(1000);
 		Assert.Equal("GameOver", Engine.Scene);
 	}
@@ -136,7 +136,7 @@ public class JobTests
 	[Fact]
 	public void ASplitWithADirectionFiresADeathRay()
 	{
-		Run.Main(1, 2);
+		Run.MainScene(1, 2);
 		Run.Frames(4, "Split");
 		Assert.Equal(2, Run.All<DeathRay>().Count);
 		Assert.Single(Run.All<Ship>());
@@ -145,7 +145,7 @@ public class JobTests
 	[Fact]
 	public void FightAttackWinsAndUnguardedAttacksLose()
 	{
-		Run.Main(2, 4);
+		Run.MainScene(2, 4);
 		Player player = Run.Find<Player>();
 		Run.Frames(1, "Down");
 		Assert.Equal("Defense", Run.Animation(player));
@@ -156,7 +156,7 @@ public class JobTests
 	[Fact]
 	public void QuizShowsTheQuestionAndARightAnswerWins()
 	{
-		Run.Main(3);
+		Run.MainScene(3);
 		Girl girl = Run.Find<Girl>();
 		QCM.QCMQuestion question = ((DatingSim)girl.Level.Level).GetQuestion(0);
 		Assert.Equal(question.Question + "\n\n" + question.UpAnswer + "\n\n" + question.DownAnswer, girl.GetComponentInChildren<TextMesh>().text);
@@ -170,7 +170,7 @@ public class JobTests
 	[Fact]
 	public void GameOverShowsTheScoreAndReplaysAfterTwoSeconds()
 	{
-		Run.Main(3);
+		Run.MainScene(3);
 		Run.Frames(120, Run.Answer(Run.Find<Girl>(), true));
 		Run.Frames(1, "Split");
 		foreach (Game game in Run.All<Game>())
@@ -189,7 +189,7 @@ public class JobTests
 	[Fact]
 	public void MTogglesMuteInEveryScene()
 	{
-		Run.Main(2);
+		Run.MainScene(2);
 		Run.Frames(1, "M");
 		Assert.True(AudioListener.pause);
 		Application.LoadLevel("GameOver");
@@ -202,7 +202,7 @@ public class JobTests
 	{
 		float loudest = 0;
 		Engine.AudioOut = data => loudest = System.Math.Max(loudest, data.Max(System.Math.Abs));
-		Run.Main(2);
+		Run.MainScene(2);
 		Run.Frames(300);
 		Engine.AudioOut = null;
 		Assert.True(loudest > 0.01f);
@@ -242,7 +242,7 @@ public class JobTests
 	[Fact]
 	public void InstanciersGiveEachCopyOneSpriteAndText()
 	{
-		Run.Main(3);
+		Run.MainScene(3);
 		Run.Frames(2, "Split");
 		foreach (Girl girl in Run.All<Girl>())
 		{

@@ -35,7 +35,7 @@ public class RuleTests
 	[Fact]
 	public void RecoverCostDoublesOnUseAndDownRecoverKeepsItAtLeastOne()
 	{
-		GameManager manager = Run.Main(2);
+		GameManager manager = Run.MainScene(2);
 		Game game = Run.Find<Game>();
 		System.Func<string> win = () => { manager.GameWin(game, manager.GetLevelAfter(game.Level.Level)); Run.Frames(1); return Run.Labels()[2]; };
 		manager.DownRecover();
@@ -81,7 +81,7 @@ public class RuleTests
 	[Fact]
 	public void TheGirlCountsWrongAnswersAndTimeoutsAgainstHerLives()
 	{
-		Run.Main(3);
+		Run.MainScene(3);
 		Girl girl = Run.Find<Girl>();
 		Run.Frames(1, Run.Answer(girl, false));
 		Assert.Equal("Angry", Run.Animation(girl));
@@ -98,7 +98,7 @@ public class RuleTests
 	[Fact]
 	public void TheFighterCyclesAndOnlyUnguardedAttacksCostThePlayersLives()
 	{
-		Run.Main(2, 4);
+		Run.MainScene(2, 4);
 		Fighter fighter = Run.Find<Fighter>();
 		List<Action> seen = new List<Action> { fighter.Action };
 		int attacks = 0, since = 0;
@@ -126,7 +126,7 @@ public class RuleTests
 	[Fact]
 	public void AnEndedInstanceGivesItsLevelBackItsLayerIndex()
 	{
-		Run.Main(2);
+		Run.MainScene(2);
 		Game game = Run.Find<Game>();
 		Level level = game.Level.Level;
 		int freed = game.Layer;
@@ -149,7 +149,7 @@ public class RuleTests
 	[Fact]
 	public void AnInvincibleRunnerPassesObstaclesNotDeadlyStripsAndADoorLeadsOn()
 	{
-		Run.Main(0);
+		Run.MainScene(0);
 		Run.Frames(3, "Split");
 		Game[] games = Run.All<Game>().ToArray();
 		Put(((RunnerInstance)games[0].Level).Character.GetComponent<Character>(), Run.Find<Obstacle>());

@@ -15,7 +15,7 @@ static class Run
 	}
 
 	/// <summary>Past the splash (its portal and mute objects stay) into Main with one mini-game's level prefab, started.</summary>
-	public static GameManager Main(int mineGame, int seed = 1)
+	public static GameManager MainScene(int mineGame, int seed = 1)
 	{
 		Start("Splash", seed);
 		Application.LoadLevel("Main");
