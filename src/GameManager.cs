@@ -117,7 +117,7 @@ public class GameManager : MonoBehaviour {
 
 					game.Split (game.Level.Camera.rect, camera.rect, Random.value < 0.5f, camera);
 
-					game.gameObject.GetComponent<HierarchicalCamera> ().Revive ();
+					bounds.Revive ();
 				}
 			}
 			// Only the first j bounds were handed out; the rest stay free for the next recover.

@@ -70,6 +70,7 @@ public class Laser : Level {
 
 		script.Level = this;
 		script.Camera = camera;
+		script.startTime = Time.time;
 
 		return script;
 	}
