@@ -79,6 +79,37 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void AScreenRefilledByRecoverIsNotMergedAwayByTheFightsSplitBonus()
+	{
+		GameManager manager = Run.MainScene(2);
+		Run.Frames(3, "Split");
+		Game[] games = Run.All<Game>().ToArray();
+		games[1].Lost();
+		Run.Frames(1);
+		manager.GameWin(games[0], manager.GetLevelAfter(games[0].Level.Level));
+		Run.Frames(1, "Recover");
+		Run.Frames(3);
+		Assert.Equal(2, Run.All<Game>().Count);
+		Assert.Equal("(0, 0, 0.5, 1)", Run.All<Game>()[1].camera.rect.ToString());
+	}
+
+	[Fact]
+	public void AShooterLevelMadeLaterSchedulesItsShipsFromItsOwnStart()
+	{
+		Run.MainScene(1, 1, 1000);
+		float made = Time.time;
+		Laser laser = Run.Find<Laser>();
+		Run.Frames(1);
+		while (Time.time - made < laser.ships[1].Time)
+		{
+			Assert.Single(Run.All<Ship>());
+			Run.Frames(1);
+		}
+		Run.Frames(2);
+		Assert.Equal(2, Run.All<Ship>().Count);
+	}
+
+	[Fact]
 	public void TheGirlCountsWrongAnswersAndTimeoutsAgainstHerLives()
 	{
 		Run.MainScene(3);

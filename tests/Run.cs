@@ -14,10 +14,12 @@ static class Run
 		Engine.Start(scene, seed);
 	}
 
-	/// <summary>Past the splash (its portal and mute objects stay) into Main with one mini-game's level prefab, started.</summary>
-	public static GameManager MainScene(int mineGame, int seed = 1)
+	/// <summary>Past the splash (its portal and mute objects stay), after some idle frames, into Main with one mini-game's level prefab, started.</summary>
+	public static GameManager MainScene(int mineGame, int seed = 1, int idle = 0)
 	{
 		Start("Splash", seed);
+		for (int i = 0; i < idle; i++)
+			Engine.Frame();
 		Application.LoadLevel("Main");
 		Engine.Frame();
 		GameManager manager = Find<GameManager>();
