@@ -77,7 +77,7 @@ public class Fighter : MonoBehaviour {
 		float v1 = Random.value;
 		float v;
 		v = Mathf.Abs(v0-0.5f) < Mathf.Abs(v1-0.5f) ? v0 : v1;
-		return (min + alea * v)*Fight.SpeedMultiplier;
+		return (min + alea * v)/Fight.SpeedMultiplier;
 	}
 	
 	// Update is called once per frame

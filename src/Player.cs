@@ -43,8 +43,8 @@ public class Player : MonoBehaviour {
 		}
 		if (Level.IsDownJustPressed()){
 			GetComponent<RagePixelSprite>().PlayNamedAnimation("Defense");
-			// The guard lasts 3 s times the speed multiplier.
-			protectionUntil = Time.time + 3f*Level.SpeedMultiplier;
+			// The guard lasts 3 s divided by the speed multiplier.
+			protectionUntil = Time.time + 3f/Level.SpeedMultiplier;
 		}
 		// Every frame the opponent is in ATTACK without an active guard costs one life.
 		if (((Fight)Level.Level).Fighter.Action == Fighter.TypeAction.ATTACK && Time.time > protectionUntil){

@@ -155,6 +155,19 @@ public class RuleTests
 	}
 
 	[Fact]
+	public void AFasterFightShortensTheOpponentsWaitsAndThePlayersGuard()
+	{
+		Run.MainScene(2);
+		Run.Frames(1, "Up");
+		Fight next = Run.All<Fight>().Single(f => f.Difficulty == 2);
+		Run.Frames(1, "Down");
+		Assert.Equal(1.2f, next.SpeedMultiplier, 3);
+		Run.Frames(150);
+		Assert.NotEqual(Action.NOTHING, next.Fighter.Action);
+		Assert.Equal("Idle", Run.Animation(Run.Find<Player>()));
+	}
+
+	[Fact]
 	public void AnEndedInstanceGivesItsLevelBackItsLayerIndex()
 	{
 		Run.MainScene(2);
