@@ -188,6 +188,7 @@ public class Synth : MonoBehaviour
 					for(; w+d < LOOP_DURATION && notes[game,w+d] == n; d++)
 					{}
 					notesGames[game].Add(new Note(1,n+BASE_NOTE-1,INSTRUMENTS[game],w,d));
+					w += d - 1;
 				}
 			}
 		}

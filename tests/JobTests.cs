@@ -1,4 +1,5 @@
 // One test a job, each running the game through play/'s scenes and the engine stand-in's frames and keys.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -206,6 +207,13 @@ public class JobTests
 		Run.Frames(300);
 		Engine.AudioOut = null;
 		Assert.True(loudest > 0.01f);
+		// A note held over two steps is one note, not two overlapping ones of the same pitch.
+		Synth synth = Run.Find<Synth>();
+		for (int game = 0; game < 4; game++)
+		{
+			List<Synth.Note> notes = Enumerable.Range(0, 300).Select(i => synth.GetNote(game)).Distinct().ToList();
+			Assert.All(notes, a => Assert.DoesNotContain(notes, b => b != a && b.note == a.note && b.when >= a.when && b.when < a.when + a.duration));
+		}
 	}
 
 	[Fact]
