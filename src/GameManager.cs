@@ -184,7 +184,9 @@ public class GameManager : MonoBehaviour {
 
 	public void RegisterGame(Game game) {
 		games.Add (game);
-		all.Add (game.gameObject.GetComponent<HierarchicalCamera> ());
+		// A screen refilled by recover is already listed.
+		if (!all.Contains (game.gameObject.GetComponent<HierarchicalCamera> ()))
+			all.Add (game.gameObject.GetComponent<HierarchicalCamera> ());
 
 		Score.Instance.NumberScreens (games.Count);
 	}
