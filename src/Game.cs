@@ -26,7 +26,7 @@ public class Game : MonoBehaviour {
 			
 			// The camera sees layer 0 plus layer value+1: value 2 gives mask 9, which is layers 0
 			// and 3.
-			gameObject.GetComponent<Camera>().cullingMask = 1 | 1<<(value+1);
+			gameObject.GetComponent<Camera>().cullingMask = GameManager.BasicCullingMask | 1<<(value+1);
 			
 			Level.Layer = value;
 		}}

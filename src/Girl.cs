@@ -19,9 +19,9 @@ public class Girl : MonoBehaviour
 		QCM.QCMQuestion question = ((DatingSim)Level.Level).GetQuestion(QuestionAct);
 		GetComponentInChildren<TextMesh>().text = question.Question+"\n\n"+question.UpAnswer+"\n\n"+question.DownAnswer;
 
-		// The answer window is 30 seconds divided by the speed multiplier: multiplier 2 gives 15
+		// The answer window is AnswerTime divided by the speed multiplier: multiplier 2 gives 15
 		// s.
-		timeLife = Time.time + 30f / Level.SpeedMultiplier;
+		timeLife = Time.time + AnswerTime / Level.SpeedMultiplier;
 	}
 
 	void Update ()
@@ -43,7 +43,7 @@ public class Girl : MonoBehaviour
 				GetComponentInChildren<TextMesh>().text = question.Question+"\n\n"+question.UpAnswer+"\n\n"+question.DownAnswer;
 
 				endAnimation = 0f;
-				timeLife = Time.time + 30f / Level.SpeedMultiplier;
+				timeLife = Time.time + AnswerTime / Level.SpeedMultiplier;
 			}
 		}
 

@@ -143,7 +143,7 @@ public class Synth : MonoBehaviour
 					if(dur + whe >= LOOP_DURATION)
 						continue;
 					bool isTaken = false;
-					for(int i = whe; i < whe + 2; i++)
+					for(int i = whe; i < whe + MAX_DURATION; i++)
 					{
 						if(notes[game,i] != 0)
 						{
@@ -155,7 +155,7 @@ public class Synth : MonoBehaviour
 						continue;
 					for(int g = 0; g < game; g ++)
 					{
-						for(int i = whe; i < whe + 2; i++)
+						for(int i = whe; i < whe + MAX_DURATION; i++)
 						{
 							// Steps already used by earlier mini-games must be within 3 semitones
 							// of this note.
@@ -170,7 +170,7 @@ public class Synth : MonoBehaviour
 					}
 					if(isTaken)
 						continue;
-					for(int i = whe; i < whe + 2; i++)
+					for(int i = whe; i < whe + MAX_DURATION; i++)
 					{
 						notes[game,i] = NOTES[index];
 					}
