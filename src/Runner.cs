@@ -38,7 +38,7 @@ public class Runner : Level {
 		}
 		// Difficulty/10 is integer division. At difficulty 4 this gives 1/1.2 ≈ 0.83, so each slot
 		// gets an obstacle about 17% of the time.
-		float proba1 = 1f / ((float) (Difficulty / 10 + 1.2f));
+		float proba1 = 1f / (Difficulty / 10 + 1.2f);
 		float prob11 = 1f / (SqrtDifficulty / 10f + 0.9f);
 		float prob1 = 1f / (SqrtDifficulty / 100f + 0.99f);
 		float probsh = SqrtDifficulty / 25f;
@@ -88,7 +88,7 @@ public class Runner : Level {
 				
 					// End pieces appear only from column middle onward, with chance
 					// (i+1-middle)/middle. The last column always gets one.
-					if(i >= middle && Random.value < ((float)(i+1 - middle) / (float)middle))
+					if(i >= middle && Random.value < ((float)(i+1 - middle) / middle))
 					{
 						if(Random.value < probsh)
 						{
