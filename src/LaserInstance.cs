@@ -87,7 +87,7 @@ public class LaserInstance : LevelInstance {
 			if (IsSplitJustPressed()) {
 				Vector3 pos = laser.turret.transform.position;
 				// The ray is scaled by 10 along y, so it is placed 10 times further below the
-				// turret to cover the upper side.
+				// turret than the Down ray is above it.
 				pos.y -= 16 * 10;
 
 				GameObject t = (GameObject) Instantiate (deathRayPrefab, pos, Quaternion.identity);
@@ -156,13 +156,13 @@ public class LaserInstance : LevelInstance {
 		}
 
 		foreach (Shoot shoot in GetComponentsInChildren<Shoot>()) {
-			GameObject newShip = (GameObject) Instantiate(shoot.gameObject);
-			newShip.transform.parent = t.transform;
+			GameObject newShoot = (GameObject) Instantiate(shoot.gameObject);
+			newShoot.transform.parent = t.transform;
 		}
 
 		foreach (DeathRay deathRay in GetComponentsInChildren<DeathRay>()) {
-			GameObject newShip = (GameObject) Instantiate(deathRay.gameObject);
-			newShip.transform.parent = t.transform;
+			GameObject newDeathRay = (GameObject) Instantiate(deathRay.gameObject);
+			newDeathRay.transform.parent = t.transform;
 		}
 
 		script.idAct = idAct;
