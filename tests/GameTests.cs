@@ -1,10 +1,10 @@
-// One test a job, each running the game through play/'s scenes and the engine stand-in's frames and keys.
+// One test for each thing the game does, run through play/'s scenes and the engine stand-in's frames and keys.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class JobTests
+public class GameTests
 {
 	[Fact]
 	public void SplashLogsThenLoadsTheMenuAfterFiveSeconds()

@@ -1,4 +1,4 @@
-// Tests of the rules that the jobs rest on, related cases grouped.
+// Tests of the rules that the game's features rest on, related cases grouped.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
