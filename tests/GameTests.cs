@@ -116,7 +116,7 @@ public class GameTests
 	[Fact]
 	public void ShooterShotsDestroyShipsAndClearingThemWins()
 	{
-		GameManager manager = Run.MainScene(1, 2);
+		Run.MainScene(1, 2);
 		Game game = Run.Find<Game>();
 		Run.Frames(100, "Up");
 		Assert.Empty(Run.All<Ship>());
